@@ -1,0 +1,327 @@
+using BoardData;
+using NEAT_NNData;
+using SNNData;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using static PABCSystem.PABCSystem;
+
+namespace BotData
+{
+    public class GameRunner
+    {
+        /// <summary>
+        /// These map each bot to the games it still has to play as white (tpaw) or as black (tpab).
+        /// Both dictionaries are guarded by the lock on tpaw.
+        /// </summary>
+        public Dictionary<Bot, byte> tpaw;
+        public Dictionary<Bot, byte> tpab;
+        public PlayGameDelegate game_proc;
+
+        public Action<int> multi_game_proc;
+        public List<Thread> extra_threads;
+
+        public void RunGames(int id)
+        {
+            int gid = id;
+            while (true)
+            {
+                Bot wp, bp;
+                lock (tpaw)
+                {
+                    // Each bot starts with two games per colour, so both maps run out together.
+                    if (tpaw.Count == 0) break;
+                    wp = tpaw.ElementAt(Random(tpaw.Count)).Key;
+                    bp = tpab.ElementAt(Random(tpab.Count)).Key;
+                    tpaw[wp]--;
+                    if (tpaw[wp] == 0) tpaw.Remove(wp);
+                    tpab[bp]--;
+                    if (tpab[bp] == 0) tpab.Remove(bp);
+                }
+                // A game result is 1 for a white win, -1 for a black win and 0 for a draw. Scores
+                // are zero-sum between the two players.
+                int ge = game_proc(wp, bp, gid);
+                Bot.LastGEs[gid] = ge;
+                // Scores, LastGEs and GamesCompleted are updated outside the lock, so threads can
+                // update them at the same time.
+                wp.last_score += ge;
+                bp.last_score += -ge;
+
+                Bot.GamesCompleted++;
+            }
+        }
+    }
+
+    public sealed class Bot
+    {
+        internal const int max_bots = 100;
+        internal const int max_move_search_lvl = 2;
+
+        public static List<Bot>
+            bots = new List<Bot>(max_bots);
+        public static Board[] CurrentBoards;
+        public static int[] LastGEs;
+        public static int TotalGames = 1; //max(total_games_count)
+        public static int GamesCompleted = 0; //total_games_count
+
+        public SNNData.NN brain;
+        public int last_score;
+
+        public int FirstMoveHash;
+
+        public static int CoresUsed = 1;
+
+        /// <summary>
+        /// The type code matches the version tag used in saved files: 1 is SNN and 2 is NEAT_NN.
+        /// </summary>
+        public Bot(ushort t)
+        {
+            // Every constructor registers the bot in the global list.
+            bots.Add(this);
+            switch (t)
+            {
+                case 1: brain = new SNNData.SNN(); break;
+                case 2: brain = new NEAT_NNData.NEAT_NN(); break;
+                default:
+                    throw new NNData.UnsupportedNNVesionException(t);
+            }
+        }
+        public Bot(string fname)
+        {
+            bots.Add(this);
+            var br = new BinaryReader(File.OpenRead(fname));
+            // The first ushort is the network version tag that Save writes.
+            brain = SNNData.NN.Load(br.ReadUInt16(), br);
+            br.BaseStream.Close();
+        }
+        public Bot(Bot b1)
+        {
+            bots.Add(this);
+            brain = b1.brain.Mutate();
+        }
+        public Bot(Bot b1, Bot b2)
+        {
+            bots.Add(this);
+            brain = b1.brain.Mutate(b2.brain);
+        }
+
+        public void Save(string fname)
+        {
+            var bw = new BinaryWriter(File.Create(fname));
+            brain.Save(bw);
+            bw.Flush();
+            bw.Close();
+        }
+
+        public double AssignValue(Board b, Move m, bool white, int lvl = 1)
+        {
+            try { 
+            // A move that ends the game raises MateGE or DrawGE. The value returned is infinite
+            // from the point of view of white, and a draw gives NaN.
+            m.UseOn(b);
+            } catch (MateGE mge)
+            {
+                return mge.white_win == white ? double.PositiveInfinity : double.NegativeInfinity;
+            } catch (DrawGE)
+            {
+                return double.NaN;
+            }
+            // Level 1 is this bot's own move and level 2 is the leaf, so the search looks one ply
+            // ahead before it uses the network.
+            if (lvl == max_move_search_lvl) return brain.Calc(b, white);
+            else if (lvl % 2 == 1)
+            {
+                var ret = double.NegativeInfinity;
+                foreach (var mv in b.GetAllMoves())
+                {
+                    var this_ret = AssignValue(b.Copy(), mv, white, lvl + 1);
+                    // A forced result found in the reply subtree stops the scan early.
+                    if (double.IsInfinity(this_ret)) return double.PositiveInfinity;
+                    else if (this_ret > ret) ret = this_ret;
+                }
+                return ret;
+            }
+            else
+            {
+                var ret = double.PositiveInfinity;
+                foreach (var mv in b.GetAllMoves())
+                {
+                    var this_ret = AssignValue(b.Copy(), mv, white, lvl + 1);
+                    if (double.IsInfinity(this_ret)) return double.NegativeInfinity;
+                    else if (this_ret < ret) ret = this_ret;
+                }
+                return ret;
+            }
+        }
+        public Move DecideMove(Board b, bool white)
+        {
+            var best_val = double.NegativeInfinity;
+            Move best_move;
+
+            // This assumes at least one legal move. The first move found is the starting best
+            // choice.
+            var moves_iter = b.GetAllMoves().GetEnumerator();
+            moves_iter.MoveNext();
+            best_move = moves_iter.Current;
+            best_val = AssignValue(b.Copy(), best_move, white);
+            // A winning move is played at once without looking at the rest.
+            if (double.IsPositiveInfinity(best_val)) return best_move;
+
+            while (moves_iter.MoveNext())
+            {
+                var mv = moves_iter.Current;
+                var v = AssignValue(b.Copy(), mv, white);
+                if (double.IsPositiveInfinity(v)) return mv;
+                if (v > best_val)
+                {
+                    best_move = mv;
+                    best_val = v;
+                }
+            }
+            return best_move;
+        }
+
+        public static int PlayOneGame(Bot b1, Bot b2, int game_id)
+        {
+            var b = Board.GetStartBoard();
+            CurrentBoards[game_id] = b;
+            Move m1 = default, m1p = default, m2 = default, m2p = default;
+            try
+            {
+                var m = b1.DecideMove(b, true);
+                // The first move's hash groups bots by opening, so that selection keeps one
+                // lineage per opening.
+                b1.FirstMoveHash = m.GetHashCode();
+                m.UseOn(b);
+                b2.DecideMove(b, false).UseOn(b);
+
+                // The game is capped at 249 move pairs and counts as a draw if it reaches the cap.
+                for (int i = 1; i <= 248; ++i)
+                {
+                    m = b1.DecideMove(b, true);
+                    m.UseOn(b);
+                    var m_ = b2.DecideMove(b, false);
+                    m_.UseOn(b);
+
+                    // The moves are compared with those from two pairs earlier, so a repeated
+                    // back-and-forth is scored as a draw.
+                    if (m.IsSameSM(m1) && m_.IsSameSM(m1p)) return 0;
+                    m1 = m2; m1p = m2p; m2 = m; m2p = m_;
+                }
+            }
+            catch (MateGE mge)
+            {
+                return mge.white_win ? 1 : -1;
+            }
+            catch (DrawGE)
+            {
+                return 0;
+            }
+
+            return 0;
+        }
+
+        public static void Tournament()
+        {
+            var multi_data = new GameRunner();
+            GamesCompleted = 0;
+            // Each bot plays two games as white, and each game also gives another bot its black
+            // game. That makes bots.Count * 2 games in total.
+            TotalGames = bots.Count * 2;
+
+            var cu = CoresUsed;
+            LastGEs = ArrFill(cu, -2);
+            CurrentBoards = ArrFill(cu, Board.GetStartBoard());
+
+            multi_data.tpaw = new Dictionary<Bot, byte>();
+            multi_data.tpab = new Dictionary<Bot, byte>();
+
+            foreach (var b in bots)
+            {
+                b.last_score = 0;
+                multi_data.tpaw.Add(b, 2 * 1);
+                multi_data.tpab.Add(b, 2 * 1);
+            }
+            multi_data.game_proc = Bot.PlayOneGame;
+            multi_data.multi_game_proc = multi_data.RunGames;
+            multi_data.extra_threads = new List<Thread>(cu);
+            for (int i = 0; i < cu; ++i)
+            {
+                int thread_id = i;
+                Thread thr_ = null;
+                System.Action tp = () =>
+                {
+                    try
+                    {
+                        multi_data.multi_game_proc(thread_id);
+                        // A thread removes itself from the list when it finishes. A thread that
+                        // throws is never removed, so the wait below would not end.
+                        multi_data.extra_threads.Remove(thr_);
+                    }
+                    catch (Exception e)
+                    {
+                        BoardData.BoardData.SaveError(new object[] { e });
+                    }
+                };
+                ThreadStart ts = new ThreadStart(tp);
+
+                thr_ = new Thread(ts);
+
+                multi_data.extra_threads.Add(thr_);
+                thr_.Start();
+            }
+            while (multi_data.extra_threads.Count > 0) Sleep(100);
+        }
+
+        public static void Init(ushort nn_t)
+        {
+            for (int i = 1; i <= max_bots; ++i) new Bot(nn_t);
+        }
+        public static void InitFrom(string dir)
+        {
+            string fname = "";
+            foreach (var fname_ in Directory.EnumerateFiles(dir + @"\Bots"))
+            {
+                fname = fname_;
+                new Bot(fname);
+            }
+        }
+
+        public static void NextGen()
+        {
+            Tournament();
+
+            var newbots = new List<Bot>(max_bots);
+            var positioned_to_bots = bots.ToLookup(b => b.FirstMoveHash);
+            foreach (var grouped_by_pos in positioned_to_bots)
+            {
+                // The score of the best bot in each opening group is found first.
+                var max_score = grouped_by_pos.First().last_score;
+                foreach (var b in grouped_by_pos) if (b.last_score > max_score) max_score = b.last_score;
+
+                int champions_found = 0;
+                foreach (var b in grouped_by_pos)
+                    if (b.last_score == max_score)
+                    {
+                        ++champions_found;
+                        newbots.Add(b);
+                        newbots.Add(new Bot(b));
+                        // At most two tied champions per opening survive, and each one is kept
+                        // together with a mutated copy.
+                        if (champions_found == 2) break;
+                    }
+            }
+
+            // Bots that are not selected are dropped from the global list. The new bots added
+            // below register themselves into the new list.
+            bots = newbots;
+
+            int to_create = max_bots - bots.Count;
+            // Crossbred offspring fill the population back up to max_bots. If the survivors
+            // already reach or pass max_bots, none are added.
+            for (int i = 1; i <= to_create; ++i) new Bot(bots[Random(bots.Count)], bots[Random(bots.Count)]);
+        }
+    }
+}

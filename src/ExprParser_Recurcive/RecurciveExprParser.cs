@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+using String = System.String;
+using static System.Math;
+using static PABCSystem.PABCSystem;
+using static ExprParser_Base.ExprParserBase;
+using ExprParser_Recurcive_implementation______;
+using static ExprParser_Recurcive_implementation______.ExprParser_Recurcive_implementation______;
+
+namespace ExprParser_Recurcive
+{
+    public sealed class RecurciveExprParser: ExprParser_Base.ExprParserBase
+    {
+        internal object e;
+        
+        
+        /// <summary>
+        /// Parses the whole text, from index 0 through the last character inclusive.
+        /// </summary>
+        public RecurciveExprParser(string text)
+        {
+            e = ParseComplexExpr(text,0,text.Length - 1);
+            
+        }
+        
+        
+        public override object Calc(Dictionary<string,object> vars)
+        {
+            // Throws InvalidCastException if the parse produced something other than an ExprBase.
+            ExprBase ebase = (ExprBase)e;
+            
+            return ebase.Calc(vars);
+        }
+    }
+}
