@@ -68,19 +68,20 @@ namespace BoardData
 			if (white_move && WhiteKingCastleAllowed && x == 4 && y == 7) //Возможна ли рокировка?
 			{
 				// The king's square and both squares it crosses must be free of black attack, and
-				// the rook flag plus a white rook (4) on (7,7) are both required.
+				// the rook flag plus a white rook (4) on (7,7) are both required; on the long side
+				// columns 1 to 3 must be empty.
 				if (Squares[5, 7] == -1 && Squares[6, 7] == -1 && !UnderAttack(4, 7, false) && !UnderAttack(5, 7, false) && !UnderAttack(6, 7, false) && wrro && Squares[7, 7] == 4)
-					yield return new ShortCastlingMove(true);
-				if (Squares[3, 7] == -1 && Squares[2, 7] == -1 && !UnderAttack(4, 7, false) && !UnderAttack(3, 7, false) && !UnderAttack(2, 7, false) && WhiteLeftRookCastleAllowed && Squares[0, 7] == 4)
-					yield return new LongCastlingMove(true);
+					yield return new Castling(true, false);
+				if (Squares[3, 7] == -1 && Squares[2, 7] == -1 && Squares[1, 7] == -1 && !UnderAttack(4, 7, false) && !UnderAttack(3, 7, false) && !UnderAttack(2, 7, false) && WhiteLeftRookCastleAllowed && Squares[0, 7] == 4)
+					yield return new Castling(true, true);
 			}
 			else if (!white_move && BlackKingCastleAllowed && x == 4 && y == 0) //Возможна ли рокировка?
 			{
 				// Black's rook is code 10; attacks are checked against White.
 				if (Squares[5, 0] == -1 && Squares[6, 0] == -1 && !UnderAttack(4, 0, true) && !UnderAttack(5, 0, true) && !UnderAttack(6, 0, true) && brro && Squares[7, 0] == 10)
-					yield return new ShortCastlingMove(false);
-				if (Squares[3, 0] == -1 && Squares[2, 0] == -1 && !UnderAttack(4, 0, true) && !UnderAttack(3, 0, true) && !UnderAttack(2, 0, true) && blro && Squares[0, 0] == 10)
-					yield return new LongCastlingMove(false);
+					yield return new Castling(false, false);
+				if (Squares[3, 0] == -1 && Squares[2, 0] == -1 && Squares[1, 0] == -1 && !UnderAttack(4, 0, true) && !UnderAttack(3, 0, true) && !UnderAttack(2, 0, true) && blro && Squares[0, 0] == 10)
+					yield return new Castling(false, true);
 			}
 		}
 		
@@ -191,7 +192,12 @@ namespace BoardData
 			var dir = (sbyte)(white ? -1 : 1);
 			var ty = (sbyte)(y + dir);
 			if (ty < 0 || ty > 7)
+			{
+				// A pawn on the last row is turned, in place, into a queen, rook, bishop or knight.
+				foreach (var piece in new sbyte[] { 1, 4, 2, 3 })
+					yield return new Promotion(x, y, (sbyte)(white ? piece : piece + 6));
 				yield break;
+			}
 			if (Squares[x, ty] == -1)
 			{
 				yield return new SimpleMove(x, y, x, ty);
@@ -211,7 +217,7 @@ namespace BoardData
 				if (Squares[tx, ty] != -1 && IsWhite(tx, ty) != white)
 					yield return new SimpleMove(x, y, tx, ty);
 				else if (Squares[tx, ty] == -1 && EnPassantColumn == tx && y == (white ? 3 : 4))
-					yield return new SimpleMove(x, y, tx, ty);
+					yield return new EnPassant(x, y, tx, ty);
 			}
 		}
 		

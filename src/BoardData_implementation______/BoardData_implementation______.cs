@@ -7,6 +7,13 @@ using BoardData;
 
 namespace BoardData_implementation______
 {
+	public static class BoardData_implementation______
+	{
+		/// <summary>
+		/// The time the program started, for the first line of the error log.
+		/// </summary>
+		public static readonly DateTime StartTime = System.Diagnostics.Process.GetCurrentProcess().StartTime;
+	}
 	public class ErrorLogger
 	{
 		
@@ -111,11 +118,11 @@ namespace BoardData_implementation______
 				{
 					// A black pawn (type 11) moves from row 1 to 3; white pawns move from row 6 to
 					// 4.
-					if (fromY == 1 && toY == 3)
+					if (fromY == 6 && toY == 4)
 						b.EnPassantColumn = fromX;
 					
 				}
-				else if (fromY == 6 && toY == 4)
+				else if (fromY == 1 && toY == 3)
 					b.EnPassantColumn = fromX;
 				
 			}

@@ -48,7 +48,7 @@ namespace BoardData_implementation______
     public override String ToString()
     {
       String s = "";
-      s = "  -  e.p.";
+      s = "  -   e.p.";
       Char[] chars = s.ToCharArray();
       chars[0] = (Char)('A' + fromX);
       chars[1] = (Char)('8' - fromY);

@@ -10,6 +10,8 @@ using static PABCSystem.PABCSystem;
 
 namespace BotData
 {
+    public delegate int PlayGameDelegate(Bot white, Bot black, int game_id);
+
     public class GameRunner
     {
         /// <summary>
@@ -44,12 +46,15 @@ namespace BotData
                 // are zero-sum between the two players.
                 int ge = game_proc(wp, bp, gid);
                 Bot.LastGEs[gid] = ge;
-                // Scores, LastGEs and GamesCompleted are updated outside the lock, so threads can
-                // update them at the same time.
-                wp.last_score += ge;
-                bp.last_score += -ge;
+                // Scores and GamesCompleted are shared by all threads, so they are updated under
+                // the lock; LastGEs[gid] is this thread's own slot.
+                lock (tpaw)
+                {
+                    wp.last_score += ge;
+                    bp.last_score += -ge;
 
-                Bot.GamesCompleted++;
+                    Bot.GamesCompleted++;
+                }
             }
         }
     }
@@ -131,7 +136,7 @@ namespace BotData
             // Level 1 is this bot's own move and level 2 is the leaf, so the search looks one ply
             // ahead before it uses the network.
             if (lvl == max_move_search_lvl) return brain.Calc(b, white);
-            else if (lvl % 2 == 1)
+            else if (lvl % 2 == 0)
             {
                 var ret = double.NegativeInfinity;
                 foreach (var mv in b.GetAllMoves())
@@ -256,20 +261,22 @@ namespace BotData
                     try
                     {
                         multi_data.multi_game_proc(thread_id);
-                        // A thread removes itself from the list when it finishes. A thread that
-                        // throws is never removed, so the wait below would not end.
-                        multi_data.extra_threads.Remove(thr_);
                     }
                     catch (Exception e)
                     {
                         BoardData.BoardData.SaveError(new object[] { e });
+                    }
+                    finally
+                    {
+                        // A thread removes itself from the list when it ends, failed or not.
+                        lock (multi_data.extra_threads) multi_data.extra_threads.Remove(thr_);
                     }
                 };
                 ThreadStart ts = new ThreadStart(tp);
 
                 thr_ = new Thread(ts);
 
-                multi_data.extra_threads.Add(thr_);
+                lock (multi_data.extra_threads) multi_data.extra_threads.Add(thr_);
                 thr_.Start();
             }
             while (multi_data.extra_threads.Count > 0) Sleep(100);
@@ -282,7 +289,7 @@ namespace BotData
         public static void InitFrom(string dir)
         {
             string fname = "";
-            foreach (var fname_ in Directory.EnumerateFiles(dir + @"\Bots"))
+            foreach (var fname_ in Directory.EnumerateFiles(Path.Combine(dir, "Bots")))
             {
                 fname = fname_;
                 new Bot(fname);

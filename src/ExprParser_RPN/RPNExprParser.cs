@@ -22,7 +22,7 @@ namespace ExprParser_RPN
         /// ToList forces the lazy tokenizer and converter now, so syntax errors such as an
         /// unmatched ')' surface at construction.
         /// </summary>
-        public RPNExprParser(string text){e = ConvertExpr(SplitIntoExprParts(text)).ToList();}
+        public RPNExprParser(string text){e = ToRPN(SplitIntoExprParts(text)).ToList();}
         
         
         public override object Calc(Dictionary<string,object> vars)

@@ -14,7 +14,7 @@ namespace ExprParser_RPN_implementation______
         pow
     }
 
-    public static class ExprParser_RPN_implementation______
+    public static partial class ExprParser_RPN_implementation______
     {
         /// <summary>
         /// Splits text into value, operator and bracket tokens. Every run of characters between

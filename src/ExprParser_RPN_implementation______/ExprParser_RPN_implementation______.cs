@@ -9,7 +9,7 @@ using static ExprParser_Base.ExprParserBase;
 
 namespace ExprParser_RPN_implementation______
 {
-    public class ExprParser_RPN_implementation______
+    public partial class ExprParser_RPN_implementation______
     {
         
         public const ExprOperT plus = ExprOperT.plus;
@@ -156,7 +156,7 @@ namespace ExprParser_RPN_implementation______
                     {
                         try
                         {
-                            operands.Push(ToReal(valtxt));
+                            operands.Push(valtxt.ToReal());
                         }
                         catch (FormatException)
                         {

@@ -16,12 +16,11 @@ namespace LineParser_Interpreter1
         
         public override void ExecuteLine(string l)
         {
-            // Any '=' anywhere makes the line an assignment, even one inside a quoted string.
-            if (l.Contains("="))
+            // Splits at the first '=' outside quotes and brackets only, so the right side may
+            // contain more '='. The name is kept as written, spaces included: "x = 1" stores under "x ".
+            var spl = SmartSplit(l, "=", 2);
+            if (spl.Length == 2)
             {
-                // Splits at the first '=' only, so the right side may contain more '='. The name
-                // is kept as written, spaces included: "x = 1" stores under "x ".
-                var spl = l.Split(new[] { '=' }, 2);
                 SetVar(spl[0],CalcExpr(spl[1]));
             }
             else

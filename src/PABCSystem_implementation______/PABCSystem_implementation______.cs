@@ -4,6 +4,7 @@ using System.Diagnostics.Eventing.Reader;
 using System.IO;
 using System.Runtime.ExceptionServices;
 using System.Security;
+using System.Text;
 using static PABCSystem.PABCSystem;
 
 namespace PABCSystem_implementation______
@@ -22,7 +23,7 @@ namespace PABCSystem_implementation______
 		
 		public static System.Double ToReal(this string s)
 		{
-			return System.Convert.ToDouble(s.Replace('.', ','));
+			return System.Convert.ToDouble(s, System.Globalization.CultureInfo.InvariantCulture);
 		}
 		/// <summary>
 		/// Yields each pair of neighbouring elements: 1,2,3 gives (1,2) and (2,3). A sequence with
@@ -45,5 +46,31 @@ namespace PABCSystem_implementation______
 				g1 = mothenu.Current;
 			}
 		}
+		
+		/// <summary>
+		/// The elements of a 2-D array column by column: a[0,0], a[1,0], ..., then a[0,1], ...
+		/// </summary>
+		public static IEnumerable<T> ElementsByCol<T>(this T[,] a)
+		{
+			for (var j = 0; j < a.GetLength(1); j++)
+				for (var i = 0; i < a.GetLength(0); i++)
+					yield return a[i, j];
+		}
+		
+		/// <summary>
+		/// The elements of a 2-D array row by row: a[0,0], a[0,1], ..., then a[1,0], ...
+		/// </summary>
+		public static IEnumerable<T> ElementsByRow<T>(this T[,] a)
+		{
+			for (var i = 0; i < a.GetLength(0); i++)
+				for (var j = 0; j < a.GetLength(1); j++)
+					yield return a[i, j];
+		}
+		
+		public static void fk(ref StringBuilder sb, string s) => sb.Append(s);
+		
+		public static void fk<T>(List<T> l, T item) => l.Add(item);
+		
+		public static string JoinIntoString<T>(this IEnumerable<T> items, string separator) => string.Join(separator, items);
 	}
 }

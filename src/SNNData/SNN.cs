@@ -188,13 +188,11 @@ namespace SNNData
     
     /// <summary>
     /// Must read in exactly the order Save writes. The layout is a ushort version 1, then 16384 +
-    /// 8192 + 64 + 128 + 64 = 24832 doubles.
+    /// 8192 + 64 + 128 + 64 = 24832 doubles; the version tag is read by NN.Load before this runs.
     /// </summary>
     public SNN(BinaryReader br)
     {
       this.InitializeLayers();
-      // Any header other than 1 throws before any weights are read.
-      if (!(br.ReadUInt16() == 1)) throw new Exception("в данной версии BotData не поддреживаются нейронные сети с версией не равной $0001");
       Array.Resize(ref input_to_l2, 128);
       for (Int32 i = 0; i <= 127; i++)
               {

@@ -41,6 +41,19 @@ namespace _System {
       }
     }
   }
+  public abstract class Base___tuple_h0 {
+  }
+  /// <summary>
+  /// The one case of __tuple_h0; it has no fields, so all its values are equal.
+  /// </summary>
+  public class __tuple_h0____hMake0 : Base___tuple_h0 {
+    public override bool Equals(object other) {
+      return other is __tuple_h0____hMake0;
+    }
+    public override int GetHashCode() {
+      return 0;
+    }
+  }
 } // end of namespace _System
 namespace __default {
   public class __default {
