@@ -11,21 +11,17 @@ namespace Games.Tests
     /// </summary>
     public class ChessRulesTests
     {
-        internal static Board Empty(bool white_move = true)
+        internal static ref sbyte At(Board b, string sq) => ref b.Squares[sq[0] - 'a', '8' - sq[1]];
+
+        /// <summary>
+        /// A board holding only the given pieces, with the given side to move.
+        /// </summary>
+        internal static Board Setup(bool white_move, params (string sq, sbyte piece)[] pieces)
         {
-            var b = new Board();
+            var b = new Board { white_move = white_move };
             for (int x = 0; x < 8; x++)
                 for (int y = 0; y < 8; y++)
                     b.Squares[x, y] = -1;
-            b.white_move = white_move;
-            return b;
-        }
-
-        internal static ref sbyte At(Board b, string sq) => ref b.Squares[sq[0] - 'a', '8' - sq[1]];
-
-        internal static Board Setup(bool white_move, params (string sq, sbyte piece)[] pieces)
-        {
-            var b = Empty(white_move);
             foreach (var (sq, piece) in pieces) At(b, sq) = piece;
             return b;
         }
