@@ -6,9 +6,7 @@ namespace Dafny
     {
         readonly T[] elements;
 
-        Sequence(T[] elements) { this.elements = elements; }
-
-        internal static Sequence<T> FromArray(T[] a) => new Sequence<T>((T[])a.Clone());
+        internal Sequence(T[] elements) { this.elements = elements; }
 
         public static Sequence<char> FromString(string s) => new Sequence<char>(s.ToCharArray());
 
@@ -21,6 +19,6 @@ namespace Dafny
 
     public static class Helpers
     {
-        public static Sequence<T> SeqFromArray<T>(T[] a) => Sequence<T>.FromArray(a);
+        public static Sequence<T> SeqFromArray<T>(T[] a) => new Sequence<T>((T[])a.Clone());
     }
 }
