@@ -44,15 +44,16 @@ namespace BoardData_implementation______
 			// A new log file first gets a start line.
 			if ( ! File.Exists("Errors.txt"))
 				BoardData.BoardData.WTF("Errors.txt",new object[] {"Started|",BoardData_implementation______.StartTime});
-			// The write is retried with no limit until it succeeds, so a file that can never be
-			// written keeps this call spinning.
+			// A failed write is tried again, as another thread may be appending at that moment; a
+			// file that still can't be written after 1000 tries throws the last error.
 			var loop = true;
+			var tries = 0;
 			while(loop)
 				try 
 				{
 					BoardData.BoardData.WTF("Errors.txt",new object[] {DateTime.Now,'|'}.Concat(obj).ToArray());
 					loop = false;
-				} catch (System.Exception)
+				} catch (System.Exception) when (++tries < 1000)
 				{
 				}
 		}
@@ -85,8 +86,8 @@ namespace BoardData_implementation______
 		}
 		
 		/// <summary>
-		/// Moving a king or a rook off its home corner removes the matching castling right for
-		/// good; a two-square pawn advance records its file for en passant.
+		/// Moving a king or a rook off its home corner, or capturing on that corner, removes the
+		/// matching castling right for good; a two-square pawn advance records its file for en passant.
 		/// </summary>
 		internal override void UseOn(Board b, bool look_for_GE)
 		{
@@ -126,6 +127,15 @@ namespace BoardData_implementation______
 					b.EnPassantColumn = fromX;
 				
 			}
+			// Any move onto a rook's home corner, a capture included, also removes that right.
+			if (toY == 7 && toX == 0)
+				b.WhiteLeftRookCastleAllowed = false;
+			else if (toY == 7 && toX == 7)
+				b.wrro = false;
+			else if (toY == 0 && toX == 0)
+				b.blro = false;
+			else if (toY == 0 && toX == 7)
+				b.brro = false;
 			// The destination is simply overwritten, which is how a capture removes the piece.
 			b.Squares[toX, toY] = b.Squares[fromX, fromY];
 			b.Squares[fromX, fromY] = -1;

@@ -124,14 +124,14 @@ namespace BotData
         {
             try { 
             // A move that ends the game raises MateGE or DrawGE. The value returned is infinite
-            // from the point of view of white, and a draw gives NaN.
+            // from the point of view of white, and a draw gives 0, the score of a drawn game.
             m.UseOn(b);
             } catch (MateGE mge)
             {
                 return mge.white_win == white ? double.PositiveInfinity : double.NegativeInfinity;
             } catch (DrawGE)
             {
-                return double.NaN;
+                return 0;
             }
             // Level 1 is this bot's own move and level 2 is the leaf, so the search looks one ply
             // ahead before it uses the network.
@@ -142,8 +142,8 @@ namespace BotData
                 foreach (var mv in b.GetAllMoves())
                 {
                     var this_ret = AssignValue(b.Copy(), mv, white, lvl + 1);
-                    // A forced result found in the reply subtree stops the scan early.
-                    if (double.IsInfinity(this_ret)) return double.PositiveInfinity;
+                    // A forced win found in the reply subtree stops the scan early.
+                    if (double.IsPositiveInfinity(this_ret)) return this_ret;
                     else if (this_ret > ret) ret = this_ret;
                 }
                 return ret;
@@ -154,7 +154,7 @@ namespace BotData
                 foreach (var mv in b.GetAllMoves())
                 {
                     var this_ret = AssignValue(b.Copy(), mv, white, lvl + 1);
-                    if (double.IsInfinity(this_ret)) return double.NegativeInfinity;
+                    if (double.IsNegativeInfinity(this_ret)) return this_ret;
                     else if (this_ret < ret) ret = this_ret;
                 }
                 return ret;

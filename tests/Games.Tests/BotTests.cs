@@ -95,5 +95,21 @@ namespace Games.Tests
             }
             finally { File.Delete("Errors.txt"); }
         }
+
+        [Fact]
+        public async Task AnErrorLogThatCannotBeWrittenFailsInsteadOfHanging()
+        {
+            File.WriteAllText("Errors.txt", "");
+            try
+            {
+                using (new FileStream("Errors.txt", FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                {
+                    var save = Task.Run(() => BoardData.BoardData.SaveError(new object[] { "x" }));
+                    Assert.Same(save, await Task.WhenAny(save, Task.Delay(TimeSpan.FromMinutes(1))));
+                    await Assert.ThrowsAsync<IOException>(() => save);
+                }
+            }
+            finally { File.Delete("Errors.txt"); }
+        }
     }
 }

@@ -83,6 +83,12 @@ namespace Games.Tests
             At(b, "g1") = -1; At(b, "f1") = -1; At(b, "e1") = 0; At(b, "h1") = 4;
             Play(b, "A7-A6");
             Assert.DoesNotContain("0-0", Names(b));
+
+            // A rook captured on its corner takes the right with it, even when another rook
+            // later stands there.
+            var captured = Setup(false, ("e1", 0), ("h1", 4), ("h2", 4), ("g3", 9), ("e8", 6));
+            Play(captured, "G3-H1", "H2-H1", "E8-D8");
+            Assert.DoesNotContain("0-0", Names(captured));
         }
 
         [Fact]
@@ -130,6 +136,18 @@ namespace Games.Tests
             var g4 = b.GetAllMoves().Single(m => m.ToString() == "G2-G4");
             Assert.Equal(double.NegativeInfinity, bot.AssignValue(b.Copy(), g4, true));
             Assert.NotEqual("G2-G4", bot.DecideMove(b, true).ToString());
+        }
+
+        [Fact]
+        public void AStalemateFoundFirstIsNotPreferredToABetterMove()
+        {
+            var bot = new Bot(2);
+            var nodes = ((NEAT_NNData.NEAT_NN)bot.brain).Nodes;
+            nodes[0].Weight = 1;
+            System.Array.Clear(nodes[0].Connections, 0, nodes[0].Connections.Length);
+            var b = ChessRulesTests.Setup(true, ("a8", 6), ("d7", 1), ("h1", 0));
+            Assert.Equal("D7-C7", b.GetAllMoves().First().ToString());
+            Assert.NotEqual("D7-C7", bot.DecideMove(b, true).ToString());
         }
 
         [Fact]
