@@ -154,8 +154,8 @@ namespace ExprParser_Recurcive_implementation______
             switch (kind)
             {
                 case ExprT.simple_expr:
-                    // Uses start, so any leading sign stays in the operand text.
-                    return ParseSimpleExpr(text, start, i2);
+                    // Uses first, so a leading '+' is left out of the operand text.
+                    return ParseSimpleExpr(text, first, i2);
 
                 case ExprT.plus_expr:
                     {

@@ -24,8 +24,9 @@ namespace MiscTextManipulators
                         // Returns the closing quote, which the increment below then steps past.
                         i1 = FindNext(self, i1 + 1, i2, '\"');
                         break;
-                    case '(':
-                        // Nested '(' inside the group recurse the same way, so nesting is matched.
+                    case '(' when ch != '\"':
+                        // Nested '(' inside the group recurse the same way, so nesting is matched;
+                        // inside quotes a bracket is plain text.
                         i1 = FindNext(self, i1 + 1, i2, ')');
                         break;
                     default:

@@ -75,6 +75,7 @@ namespace Games.Tests
         {
             Assert.Equal(new[] { "output", "\"a b\"", "(1 + 2)", "x" }, MiscTextManipulators.MiscTextManipulators.SmartSplit("output \"a b\" (1 + 2) x"));
             Assert.Equal(new[] { "a", "b=c" }, MiscTextManipulators.MiscTextManipulators.SmartSplit("a=b=c", "=", 2));
+            Assert.Equal(new[] { "output", "\"(a\"" }, MiscTextManipulators.MiscTextManipulators.SmartSplit("output \"(a\""));
             Assert.Equal(6, MiscTextManipulators.MiscTextManipulators.FindNext("\")\"(x))", 0, 6, ')'));
             Assert.Throws<CorrespondingCharNotFoundException>(() => MiscTextManipulators.MiscTextManipulators.FindNext("\"a)", 0, 2, ')'));
         }
