@@ -16,7 +16,6 @@ namespace c
     public static System.Drawing.Color fill = System.Drawing.Color.FromArgb(255, 192, 192, 192);
     public void Save(BinaryWriter bw)
     {
-      System.Console.Clear();
       Byte B = new Byte();
       int i = 0;
       // Bits go least significant first, in column order; the 96 cells fill exactly 12 bytes.
@@ -58,11 +57,11 @@ namespace c
     }
     public static bool operator ==(SymMask a, SymMask b)
     {
-      return a.mask == b.mask;
+      return new SymMaskComp().Equals(a, b);
     }
     public static bool operator !=(SymMask a, SymMask b)
     {
-      return a.mask != b.mask;
+      return !(a == b);
     }
   }
   public class SymMaskComp: IEqualityComparer<SymMask>
