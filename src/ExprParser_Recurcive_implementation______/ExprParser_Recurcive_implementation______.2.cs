@@ -79,7 +79,6 @@ namespace ExprParser_Recurcive_implementation______
             if (text[i1] == '(' && MiscTextManipulators.MiscTextManipulators.FindNext(text, i1 + 1, i2, ')') == i2)
                 return ParseComplexExpr(text, i1 + 1, i2 - 1);
 
-            int start = i1;
             ExprT kind = ExprT.simple_expr;
             bool negative = false;
             // A leading sign is skipped before scanning. A leading '-' also forces a sum, so the
