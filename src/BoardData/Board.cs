@@ -15,14 +15,14 @@ namespace BoardData
 		internal sbyte[,] Squares;
 		internal bool BlackKingCastleAllowed;
 		/// <summary>
-		/// blro and brro mirror the white rook flags for Black's rooks on (0,0) and (7,0); wrro is
-		/// the white rook on (7,7).
+		/// The rook flags belong to the home corners: left is column 0 and right column 7, on row 0
+		/// for Black and row 7 for White.
 		/// </summary>
-		internal bool blro;
-		internal bool brro;
+		internal bool BlackLeftRookCastleAllowed;
+		internal bool BlackRightRookCastleAllowed;
 		internal bool WhiteKingCastleAllowed;
 		internal bool WhiteLeftRookCastleAllowed;
-		internal bool wrro;
+		internal bool WhiteRightRookCastleAllowed;
 		/// <summary>
 		/// Holds the file of a pawn that just advanced two squares, or null; it is cleared at the
 		/// start of every move.
@@ -37,11 +37,11 @@ namespace BoardData
 		public void Reset()
 		{
 			BlackKingCastleAllowed = true;
-			blro = true;
-			brro = true;
+			BlackLeftRookCastleAllowed = true;
+			BlackRightRookCastleAllowed = true;
 			WhiteKingCastleAllowed = true;
 			WhiteLeftRookCastleAllowed = true;
-			wrro = true;
+			WhiteRightRookCastleAllowed = true;
 			white_move = true;
 		}
 		
@@ -70,7 +70,7 @@ namespace BoardData
 				// The king's square and both squares it crosses must be free of black attack, and
 				// the rook flag plus a white rook (4) on (7,7) are both required; on the long side
 				// columns 1 to 3 must be empty.
-				if (Squares[5, 7] == -1 && Squares[6, 7] == -1 && !UnderAttack(4, 7, false) && !UnderAttack(5, 7, false) && !UnderAttack(6, 7, false) && wrro && Squares[7, 7] == 4)
+				if (Squares[5, 7] == -1 && Squares[6, 7] == -1 && !UnderAttack(4, 7, false) && !UnderAttack(5, 7, false) && !UnderAttack(6, 7, false) && WhiteRightRookCastleAllowed && Squares[7, 7] == 4)
 					yield return new Castling(true, false);
 				if (Squares[3, 7] == -1 && Squares[2, 7] == -1 && Squares[1, 7] == -1 && !UnderAttack(4, 7, false) && !UnderAttack(3, 7, false) && !UnderAttack(2, 7, false) && WhiteLeftRookCastleAllowed && Squares[0, 7] == 4)
 					yield return new Castling(true, true);
@@ -78,9 +78,9 @@ namespace BoardData
 			else if (!white_move && BlackKingCastleAllowed && x == 4 && y == 0) //Возможна ли рокировка?
 			{
 				// Black's rook is code 10; attacks are checked against White.
-				if (Squares[5, 0] == -1 && Squares[6, 0] == -1 && !UnderAttack(4, 0, true) && !UnderAttack(5, 0, true) && !UnderAttack(6, 0, true) && brro && Squares[7, 0] == 10)
+				if (Squares[5, 0] == -1 && Squares[6, 0] == -1 && !UnderAttack(4, 0, true) && !UnderAttack(5, 0, true) && !UnderAttack(6, 0, true) && BlackRightRookCastleAllowed && Squares[7, 0] == 10)
 					yield return new Castling(false, false);
-				if (Squares[3, 0] == -1 && Squares[2, 0] == -1 && Squares[1, 0] == -1 && !UnderAttack(4, 0, true) && !UnderAttack(3, 0, true) && !UnderAttack(2, 0, true) && blro && Squares[0, 0] == 10)
+				if (Squares[3, 0] == -1 && Squares[2, 0] == -1 && Squares[1, 0] == -1 && !UnderAttack(4, 0, true) && !UnderAttack(3, 0, true) && !UnderAttack(2, 0, true) && BlackLeftRookCastleAllowed && Squares[0, 0] == 10)
 					yield return new Castling(false, true);
 			}
 		}
@@ -271,11 +271,11 @@ namespace BoardData
 			var res = new Board();
 			res.Squares = (sbyte[,])Squares.Clone();
 			res.BlackKingCastleAllowed = BlackKingCastleAllowed;
-			res.blro = blro;
-			res.brro = brro;
+			res.BlackLeftRookCastleAllowed = BlackLeftRookCastleAllowed;
+			res.BlackRightRookCastleAllowed = BlackRightRookCastleAllowed;
 			res.WhiteKingCastleAllowed = WhiteKingCastleAllowed;
 			res.WhiteLeftRookCastleAllowed = WhiteLeftRookCastleAllowed;
-			res.wrro = wrro;
+			res.WhiteRightRookCastleAllowed = WhiteRightRookCastleAllowed;
 			res.EnPassantColumn = EnPassantColumn;
 			res.white_move = white_move;
 			return res;

@@ -102,15 +102,15 @@ namespace BoardData_implementation______
 				if (fromX == 0)
 					b.WhiteLeftRookCastleAllowed = false;
 				else if (fromX == 7)
-					b.wrro = false;
+					b.WhiteRightRookCastleAllowed = false;
 				
 			}
 			else if (type==10 && fromY==0)
 			{
 				if (fromX == 0)
-					b.blro = false;
+					b.BlackLeftRookCastleAllowed = false;
 				else if (fromX == 7)
-					b.brro = false;
+					b.BlackRightRookCastleAllowed = false;
 				
 			}
 			else if (type % 6 == 5)
@@ -131,11 +131,11 @@ namespace BoardData_implementation______
 			if (toY == 7 && toX == 0)
 				b.WhiteLeftRookCastleAllowed = false;
 			else if (toY == 7 && toX == 7)
-				b.wrro = false;
+				b.WhiteRightRookCastleAllowed = false;
 			else if (toY == 0 && toX == 0)
-				b.blro = false;
+				b.BlackLeftRookCastleAllowed = false;
 			else if (toY == 0 && toX == 7)
-				b.brro = false;
+				b.BlackRightRookCastleAllowed = false;
 			// The destination is simply overwritten, which is how a capture removes the piece.
 			b.Squares[toX, toY] = b.Squares[fromX, fromY];
 			b.Squares[fromX, fromY] = -1;
