@@ -46,7 +46,7 @@ namespace BoardData
 		/// <summary>
 		/// Appends the objects, written one after another, as one line to the file.
 		/// </summary>
-		public static void WTF(string fname, object[] objects) =>
+		public static void WriteToFile(string fname, object[] objects) =>
 			File.AppendAllText(fname, string.Concat(objects) + Environment.NewLine);
 		
 		public static void SaveError(object[] objects) => new ErrorLogger(objects).WriteLog();

@@ -43,7 +43,7 @@ namespace BoardData_implementation______
 			new System.Threading.Thread(new System.Threading.ThreadStart(PlayBeep)).Start();
 			// A new log file first gets a start line.
 			if ( ! File.Exists("Errors.txt"))
-				BoardData.BoardData.WTF("Errors.txt",new object[] {"Started|",BoardData_implementation______.StartTime});
+				BoardData.BoardData.WriteToFile("Errors.txt",new object[] {"Started|",BoardData_implementation______.StartTime});
 			// A failed write is tried again, as another thread may be appending at that moment; a
 			// file that still can't be written after 1000 tries throws the last error.
 			var loop = true;
@@ -51,7 +51,7 @@ namespace BoardData_implementation______
 			while(loop)
 				try 
 				{
-					BoardData.BoardData.WTF("Errors.txt",new object[] {DateTime.Now,'|'}.Concat(obj).ToArray());
+					BoardData.BoardData.WriteToFile("Errors.txt",new object[] {DateTime.Now,'|'}.Concat(obj).ToArray());
 					loop = false;
 				} catch (System.Exception) when (++tries < 1000)
 				{
