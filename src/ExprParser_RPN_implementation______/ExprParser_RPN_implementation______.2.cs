@@ -49,7 +49,7 @@ namespace ExprParser_RPN_implementation______
                 }
                 else
                 {
-                    PABCSystem_implementation______.PABCSystem_implementation______.fk(ref buffer, char.ToString(ch));
+                    PABCSystem_implementation______.PABCSystem_implementation______.Append(ref buffer, char.ToString(ch));
                 }
             }
             // Flushes the value that ends the text, since no operator follows it to trigger the

@@ -100,7 +100,7 @@ namespace ExprParser_Recurcive_implementation______
             {
                 char ch = text[i1];
                 if (ch == '*' || ch == '+' || ch == '-' || ch == '/' || ch == '^')
-                    PABCSystem_implementation______.PABCSystem_implementation______.fk(positions, i1 + 1);
+                    PABCSystem_implementation______.PABCSystem_implementation______.Add(positions, i1 + 1);
 
                 switch (ch)
                 {
@@ -148,7 +148,7 @@ namespace ExprParser_Recurcive_implementation______
             }
             // Adds a sentinel one past the end so the last operand ends at i2 (sentinel - 2).
             // Example: a+b with i2=2 gives positions 2 and 4, and operands 0..0 and 2..2.
-            PABCSystem_implementation______.PABCSystem_implementation______.fk(positions, i2 + 2);
+            PABCSystem_implementation______.PABCSystem_implementation______.Add(positions, i2 + 2);
 
             switch (kind)
             {
@@ -169,7 +169,7 @@ namespace ExprParser_Recurcive_implementation______
                 case ExprT.mlt_expr:
                     {
                         var product = new MltExpr();
-                        PABCSystem_implementation______.PABCSystem_implementation______.fk(product.Positive, ParseComplexExpr(text, first, positions[0] - 2));
+                        PABCSystem_implementation______.PABCSystem_implementation______.Add(product.Positive, ParseComplexExpr(text, first, positions[0] - 2));
                         foreach (var pair in positions.Pairwise())
                             (text[pair.Item1 - 1] == '/' ? product.Negative : product.Positive).Add(ParseComplexExpr(text, pair.Item1, pair.Item2 - 2));
                         return product;
@@ -179,9 +179,9 @@ namespace ExprParser_Recurcive_implementation______
                     {
                         var power = new PowExpr();
                         // Power operands are all kept in Positive, in source order.
-                        PABCSystem_implementation______.PABCSystem_implementation______.fk(power.Positive, ParseComplexExpr(text, first, positions[0] - 2));
+                        PABCSystem_implementation______.PABCSystem_implementation______.Add(power.Positive, ParseComplexExpr(text, first, positions[0] - 2));
                         foreach (var pair in positions.Pairwise())
-                            PABCSystem_implementation______.PABCSystem_implementation______.fk(power.Positive, ParseComplexExpr(text, pair.Item1, pair.Item2 - 2));
+                            PABCSystem_implementation______.PABCSystem_implementation______.Add(power.Positive, ParseComplexExpr(text, pair.Item1, pair.Item2 - 2));
                         return power;
                     }
             }

@@ -67,9 +67,9 @@ namespace PABCSystem_implementation______
 					yield return a[i, j];
 		}
 		
-		public static void fk(ref StringBuilder sb, string s) => sb.Append(s);
+		public static void Append(ref StringBuilder sb, string s) => sb.Append(s);
 		
-		public static void fk<T>(List<T> l, T item) => l.Add(item);
+		public static void Add<T>(List<T> l, T item) => l.Add(item);
 		
 		public static string JoinIntoString<T>(this IEnumerable<T> items, string separator) => string.Join(separator, items);
 	}
