@@ -31,19 +31,19 @@ namespace PABCSystem_implementation______
 		/// </summary>
 		public static IEnumerable<Tuple<T, T>> Pairwise<T>(this IEnumerable<T> original)
 		{
-			IEnumerator<T> mothenu = default;
+			IEnumerator<T> enumerator = default;
 			T g1 = default;
 			T g2 = default;
-			mothenu = original.GetEnumerator();
-			if (mothenu.MoveNext())
+			enumerator = original.GetEnumerator();
+			if (enumerator.MoveNext())
 			{
-				g1 = mothenu.Current;
+				g1 = enumerator.Current;
 			}
-			while (mothenu.MoveNext())
+			while (enumerator.MoveNext())
 			{
-				g2 = mothenu.Current;
+				g2 = enumerator.Current;
 				yield return Tuple.Create(g1, g2);
-				g1 = mothenu.Current;
+				g1 = enumerator.Current;
 			}
 		}
 		
