@@ -15,11 +15,11 @@ namespace BotData
     public class GameRunner
     {
         /// <summary>
-        /// These map each bot to the games it still has to play as white (tpaw) or as black (tpab).
-        /// Both dictionaries are guarded by the lock on tpaw.
+        /// These map each bot to the games it still has to play as white or as black. Both
+        /// dictionaries are guarded by the lock on to_play_as_white.
         /// </summary>
-        public Dictionary<Bot, byte> tpaw;
-        public Dictionary<Bot, byte> tpab;
+        public Dictionary<Bot, byte> to_play_as_white;
+        public Dictionary<Bot, byte> to_play_as_black;
         public PlayGameDelegate game_proc;
 
         public Action<int> multi_game_proc;
@@ -27,28 +27,27 @@ namespace BotData
 
         public void RunGames(int id)
         {
-            int gid = id;
             while (true)
             {
                 Bot wp, bp;
-                lock (tpaw)
+                lock (to_play_as_white)
                 {
                     // Each bot starts with two games per colour, so both maps run out together.
-                    if (tpaw.Count == 0) break;
-                    wp = tpaw.ElementAt(Random(tpaw.Count)).Key;
-                    bp = tpab.ElementAt(Random(tpab.Count)).Key;
-                    tpaw[wp]--;
-                    if (tpaw[wp] == 0) tpaw.Remove(wp);
-                    tpab[bp]--;
-                    if (tpab[bp] == 0) tpab.Remove(bp);
+                    if (to_play_as_white.Count == 0) break;
+                    wp = to_play_as_white.ElementAt(Random(to_play_as_white.Count)).Key;
+                    bp = to_play_as_black.ElementAt(Random(to_play_as_black.Count)).Key;
+                    to_play_as_white[wp]--;
+                    if (to_play_as_white[wp] == 0) to_play_as_white.Remove(wp);
+                    to_play_as_black[bp]--;
+                    if (to_play_as_black[bp] == 0) to_play_as_black.Remove(bp);
                 }
                 // A game result is 1 for a white win, -1 for a black win and 0 for a draw. Scores
                 // are zero-sum between the two players.
-                int ge = game_proc(wp, bp, gid);
-                Bot.LastGEs[gid] = ge;
+                int ge = game_proc(wp, bp, id);
+                Bot.LastGEs[id] = ge;
                 // Scores and GamesCompleted are shared by all threads, so they are updated under
-                // the lock; LastGEs[gid] is this thread's own slot.
-                lock (tpaw)
+                // the lock; LastGEs[id] is this thread's own slot.
+                lock (to_play_as_white)
                 {
                     wp.last_score += ge;
                     bp.last_score += -ge;
@@ -240,14 +239,14 @@ namespace BotData
             LastGEs = ArrFill(cu, -2);
             CurrentBoards = ArrFill(cu, Board.GetStartBoard());
 
-            multi_data.tpaw = new Dictionary<Bot, byte>();
-            multi_data.tpab = new Dictionary<Bot, byte>();
+            multi_data.to_play_as_white = new Dictionary<Bot, byte>();
+            multi_data.to_play_as_black = new Dictionary<Bot, byte>();
 
             foreach (var b in bots)
             {
                 b.last_score = 0;
-                multi_data.tpaw.Add(b, 2 * 1);
-                multi_data.tpab.Add(b, 2 * 1);
+                multi_data.to_play_as_white.Add(b, 2);
+                multi_data.to_play_as_black.Add(b, 2);
             }
             multi_data.game_proc = Bot.PlayOneGame;
             multi_data.multi_game_proc = multi_data.RunGames;
@@ -272,9 +271,7 @@ namespace BotData
                         lock (multi_data.extra_threads) multi_data.extra_threads.Remove(thr_);
                     }
                 };
-                ThreadStart ts = new ThreadStart(tp);
-
-                thr_ = new Thread(ts);
+                thr_ = new Thread(new ThreadStart(tp));
 
                 lock (multi_data.extra_threads) multi_data.extra_threads.Add(thr_);
                 thr_.Start();
@@ -288,12 +285,8 @@ namespace BotData
         }
         public static void InitFrom(string dir)
         {
-            string fname = "";
-            foreach (var fname_ in Directory.EnumerateFiles(Path.Combine(dir, "Bots")))
-            {
-                fname = fname_;
+            foreach (var fname in Directory.EnumerateFiles(Path.Combine(dir, "Bots")))
                 new Bot(fname);
-            }
         }
 
         public static void NextGen()
