@@ -19,12 +19,11 @@ namespace NEAT_NNData
         {
             // Slots 0-127 hold the board input features and slot 128+i holds the output of node i,
             // so node i can read the inputs and every earlier node.
-            var calc = new double[128 + Nodes.Length];
-            GetILFB(input, white).CopyTo(calc, 0);
+            var calc = new double[inputsC + Nodes.Length];
+            GetInputLayerFromBoard(input, white).CopyTo(calc, 0);
             for (int i = 0; i < Nodes.Length; ++i)
             {
-                const int commitee = 128;
-                int id = i + commitee;
+                int id = i + inputsC;
 
                 // The node's weight acts as its bias; each connection then adds a weighted value
                 // from a lower slot, with no activation function.
@@ -77,7 +76,7 @@ namespace NEAT_NNData
                         --j;
                         new_nn.Nodes[i].Weight = Random() * 2 - 1;
                         new_nn.Nodes[i].id = ennm.Current;
-                        new_nn.Nodes[i].Connections = new double[128 + i];
+                        new_nn.Nodes[i].Connections = new double[inputsC + i];
                         for (int k = new_nn.Nodes[i].Connections.Length - 1; k >= 0; --k)
                         {
                             new_nn.Nodes[i].Connections[k] = Random() * 2 - 1;
@@ -92,19 +91,19 @@ namespace NEAT_NNData
                     { //mutate a node
                         new_nn.Nodes[i].Weight = Nodes[i + j].Weight + Random() * .2 - .1;
                         new_nn.Nodes[i].id = Nodes[i + j].id;
-                        new_nn.Nodes[i].Connections = new double[128 + i];
+                        new_nn.Nodes[i].Connections = new double[inputsC + i];
                         // The 128 input connections keep their old weights unchanged; only the
                         // links from other nodes get noise added.
-                        for (int k = 127; k >= 0; --k)
+                        for (int k = inputsC - 1; k >= 0; --k)
                         {
                             new_nn.Nodes[i].Connections[k] = Nodes[i + j].Connections[k];
                         }
-                        for (int k = new_nn.Nodes[i].Connections.Length - 1; k >= 128; --k)
+                        for (int k = new_nn.Nodes[i].Connections.Length - 1; k >= inputsC; --k)
                         {
-                            if (new_nn_nd_prevs[k - 128] == int.MinValue)
+                            if (new_nn_nd_prevs[k - inputsC] == int.MinValue)
                                 new_nn.Nodes[i].Connections[k] = Random() * 2 - 1;
                             else
-                                new_nn.Nodes[i].Connections[k] = Nodes[i + j].Connections[k + new_nn_nd_prevs[k - 128]] + Random() * .2 - .1;
+                                new_nn.Nodes[i].Connections[k] = Nodes[i + j].Connections[k + new_nn_nd_prevs[k - inputsC]] + Random() * .2 - .1;
                         }
 
                         // Records how far this node's old index is from its new index.
@@ -125,8 +124,8 @@ namespace NEAT_NNData
         {
             // A new network has a single output node with id 2 and no hidden nodes.
             Nodes = new NEAT_Node[1].Select(x => new NEAT_Node()).ToArray();
-            Nodes[0].Connections = new double[128];
-            for (int j = 127; j >= 0; --j)
+            Nodes[0].Connections = new double[inputsC];
+            for (int j = inputsC - 1; j >= 0; --j)
             {
                 Nodes[0].Connections[j] = Random() * 2 - 1;
             }
@@ -147,7 +146,7 @@ namespace NEAT_NNData
             {
                 Nodes[i].id = br.ReadSingle();
                 Nodes[i].Weight = br.ReadDouble();
-                Nodes[i].Connections = new double[128 + i];
+                Nodes[i].Connections = new double[inputsC + i];
                 for (int j = 0; j < Nodes[i].Connections.Length; ++j)
                 {
                     Nodes[i].Connections[j] = br.ReadDouble();

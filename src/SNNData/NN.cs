@@ -32,9 +32,9 @@ namespace SNNData
     /// <summary>
     /// Two inputs per square: 64 squares times 2 gives 128, matching inputsC.
     /// </summary>
-    protected internal static Double[] GetILFB(Board input, Boolean white)
+    protected internal static Double[] GetInputLayerFromBoard(Board input, Boolean white)
     {
-      Double[] inputs = new Double[128];
+      Double[] inputs = new Double[inputsC];
       for (Int32 j = 0; j <= 7; j++)
               {
         for (Int32 i = 0; i <= 7; i++)
