@@ -110,11 +110,9 @@ namespace BoardData_implementation______
     
     public override String ToString()
     {
-      String s = "";
       // The notation depends only on side: "0-0" for the right side and "0-0-0" for the left, for
       // either colour.
-      s = !this.left ? "0-0" : "0-0-0";
-      return s;
+      return !this.left ? "0-0" : "0-0-0";
     }
     
     public override IEnumerable<Tuple<Int32, Int32, Byte>> GetAllColoredTiles()

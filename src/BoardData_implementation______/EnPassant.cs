@@ -47,22 +47,18 @@ namespace BoardData_implementation______
     /// </summary>
     public override String ToString()
     {
-      String s = "";
-      s = "  -   e.p.";
-      Char[] chars = s.ToCharArray();
+      Char[] chars = "  -   e.p.".ToCharArray();
       chars[0] = (Char)('A' + fromX);
       chars[1] = (Char)('8' - fromY);
       chars[3] = (Char)('A' + toX);
       chars[4] = (Char)('8' - toY);
-      s = new String(chars);
-      return s;
+      return new String(chars);
     }
     
     public override IEnumerable<Tuple<Int32, Int32, Byte>> GetAllColoredTiles()
     {
       // Tag 1 is the landing square and tag 2 is the square of the captured pawn.
       Tuple<Int32, Int32, Byte>[] t = new Tuple<Int32, Int32, Byte>[2];
-      Array.Resize(ref t, 2);
       t[0] = Tuple.Create((Int32)toX, (Int32)toY, (Byte)1);
       t[1] = Tuple.Create((Int32)toX, (Int32)fromY, (Byte)2);
       return t;

@@ -37,9 +37,7 @@ namespace BoardData_implementation______
     
     public override String ToString()
     {
-      String s = "";
-      s = "  = ";
-      Char[] chars = s.ToCharArray();
+      Char[] chars = "  = ".ToCharArray();
       chars[0] = (Char)('A' + x);
       chars[1] = (Char)('8' - y);
       // The letter comes from Piece % 6. Remainders 4, 3, 2 and 1 give R, N, B and Q. Any other
@@ -59,14 +57,12 @@ namespace BoardData_implementation______
         chars[3] = 'Q';
         break;
       }
-      s = new String(chars);
-      return s;
+      return new String(chars);
     }
     
     public override IEnumerable<Tuple<Int32, Int32, Byte>> GetAllColoredTiles()
     {
       Tuple<Int32, Int32, Byte>[] t = new Tuple<Int32, Int32, Byte>[1];
-      Array.Resize(ref t, 1);
       // Tag 4 marks a promotion square.
       t[0] = Tuple.Create((Int32)x, (Int32)y, (Byte)4);
       return t;

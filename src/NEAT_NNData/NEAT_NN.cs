@@ -116,8 +116,7 @@ namespace NEAT_NNData
         }
         public override NN Mutate(NN _n2)
         {
-            var new_nn = this;
-            return new_nn.Mutate();
+            return Mutate();
         }
 
         public NEAT_NN()

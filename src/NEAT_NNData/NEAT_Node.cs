@@ -17,9 +17,7 @@ namespace NEAT_NNData
     
     public override String ToString()
     {
-      String s = "";
-      s = String.Format("NEAT_Node(id = {0}, c = {1}, cns.Length = {2})", id, Weight, Connections.Length);
-      return s;
+      return String.Format("NEAT_Node(id = {0}, c = {1}, cns.Length = {2})", id, Weight, Connections.Length);
     }
     
     /// <summary>

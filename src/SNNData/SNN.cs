@@ -261,7 +261,6 @@ namespace SNNData
               {
         bw.Write(l3Consts[i]);
       }
-      return;
     }
   }
 }
