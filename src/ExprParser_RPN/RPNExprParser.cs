@@ -15,19 +15,19 @@ namespace ExprParser_RPN
         /// <summary>
         /// Holds the postfix token list built once by the constructor.
         /// </summary>
-        internal object e;
+        internal List<ExprPart> parsed;
         
         
         /// <summary>
         /// ToList forces the lazy tokenizer and converter now, so syntax errors such as an
         /// unmatched ')' surface at construction.
         /// </summary>
-        public RPNExprParser(string text){e = ToRPN(SplitIntoExprParts(text)).ToList();}
+        public RPNExprParser(string text){parsed = ToRPN(SplitIntoExprParts(text)).ToList();}
         
         
         public override object Calc(Dictionary<string,object> vars)
         {
-            return EvalExpr(((List<ExprPart>)e),vars);
+            return EvalExpr(parsed,vars);
         }
     }
 }

@@ -11,7 +11,7 @@ namespace ExprParser_Recurcive
 {
     public sealed class RecurciveExprParser: ExprParser_Base.ExprParserBase
     {
-        internal object e;
+        internal ExprBase parsed;
         
         
         /// <summary>
@@ -19,17 +19,14 @@ namespace ExprParser_Recurcive
         /// </summary>
         public RecurciveExprParser(string text)
         {
-            e = ParseComplexExpr(text,0,text.Length - 1);
+            parsed = ParseComplexExpr(text,0,text.Length - 1);
             
         }
         
         
         public override object Calc(Dictionary<string,object> vars)
         {
-            // Throws InvalidCastException if the parse produced something other than an ExprBase.
-            ExprBase ebase = (ExprBase)e;
-            
-            return ebase.Calc(vars);
+            return parsed.Calc(vars);
         }
     }
 }

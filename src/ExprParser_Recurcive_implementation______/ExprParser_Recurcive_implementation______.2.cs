@@ -53,7 +53,7 @@ namespace ExprParser_Recurcive_implementation______
                 // The names nil, inf and nan are reserved in any letter case and never become
                 // variables.
                 if (text.ToLower() == "nil")
-                    return new LiteralExpr((object)null);
+                    return new LiteralExpr(null);
                 else if (text.ToLower() == "inf")
                     return new LiteralExpr(double.PositiveInfinity);
                 else if (text.ToLower() == "nan")

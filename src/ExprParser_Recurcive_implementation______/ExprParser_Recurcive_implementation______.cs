@@ -33,7 +33,7 @@ namespace ExprParser_Recurcive_implementation______
             internal override object Calc(Dictionary<string,object> vars)
             {
                 // Missing names yield null, matching the RPN parser.
-                return !(vars.ContainsKey(name)) ? (object)null : vars[name];
+                return !(vars.ContainsKey(name)) ? null : vars[name];
             }
         }
         
@@ -49,9 +49,8 @@ namespace ExprParser_Recurcive_implementation______
             internal override object Calc(Dictionary<string,object> vars)
             {
                 object res;
-                var conv = vars;
-                var pos = Positive.ConvertAll(c => c.Calc(conv));
-                var neg = Negative.ConvertAll(c => c.Calc(conv));
+                var pos = Positive.ConvertAll(c => c.Calc(vars));
+                var neg = Negative.ConvertAll(c => c.Calc(vars));
                 if (pos.Concat(neg).Any(a => a is string))
                     {
                         if (neg.Any())
@@ -69,11 +68,11 @@ namespace ExprParser_Recurcive_implementation______
                         foreach (var p in  from object a in pos
                         where a != null
                         select (double)a)
-                        rv += Convert.ToDouble(p);
+                        rv += p;
                         foreach (var n in  from object a in neg
                         where a != null
                         select (double)a)
-                        rv -= Convert.ToDouble(n);
+                        rv -= n;
                         res = rv;
                 }
                 
@@ -96,22 +95,19 @@ namespace ExprParser_Recurcive_implementation______
             
             internal override object Calc(Dictionary<string,object> vars)
             {
-                object res;
-                var conv = vars;
-                var pos = Positive.ConvertAll(c => c.Calc(conv));
-                var neg = Negative.ConvertAll(c => c.Calc(conv));
+                var pos = Positive.ConvertAll(c => c.Calc(vars));
+                var neg = Negative.ConvertAll(c => c.Calc(vars));
                 if (pos.Concat(neg).Any(a => a is string))
                 throw new System.NotSupportedException($"Нельзя умножать/делить строки!");
                 double rv = 1;
                 
                 foreach (var p in pos.Select(ObjToNum))
-                rv *= Convert.ToDouble(p);
+                rv *= p;
                 
                 foreach (var n in neg.Select(ObjToNum))
-                rv /= Convert.ToDouble(n);
+                rv /= n;
                 
-                res = rv;
-                return res;
+                return rv;
             }
             public MltExpr(){Positive = new List<ExprBase>(); Negative = new List<ExprBase>();}
             
@@ -128,8 +124,7 @@ namespace ExprParser_Recurcive_implementation______
             
             internal override object Calc(Dictionary<string,object> vars)
             {
-                var conv = vars;
-                var pos = Positive.ConvertAll(c => c.Calc(conv));
+                var pos = Positive.ConvertAll(c => c.Calc(vars));
                 if (pos.Any(a => a is string))
                 throw new System.NotSupportedException($"Нельзя возводить строки в степень!");
                 // Throws when Positive is empty.
@@ -137,7 +132,7 @@ namespace ExprParser_Recurcive_implementation______
                 double power = 1;
                 
                 foreach (var p in pos.Skip(1).Select(ObjToNum))
-                power *= Convert.ToDouble(p);
+                power *= p;
                 
                 return Math.Pow(rv, power);
             }
