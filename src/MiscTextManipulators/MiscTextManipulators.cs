@@ -44,13 +44,8 @@ namespace MiscTextManipulators
         /// </summary>
         public static string[] SmartSplit(string self, string str = " ", int c = -1)
         {
-            var z = new
-            {
-                self,
-                str
-            };
             // An empty string, or a limit of zero, gives a single empty piece.
-            if (z.self == "" || c == 0)
+            if (self == "" || c == 0)
                 return new string[1]
                 {
                     ""
@@ -66,18 +61,18 @@ namespace MiscTextManipulators
             var inds = new List<int>();
 
             {
-                for (int i = 0; i + z.str.Length <= z.self.Length; i++)
+                for (int i = 0; i + str.Length <= self.Length; i++)
                 {
-                    if (PABCSystem.PABCSystem.Range(0, z.str.Length - 1).All((k)=> z.self[i + k] == z.str[k]))
+                    if (PABCSystem.PABCSystem.Range(0, str.Length - 1).All((k)=> self[i + k] == str[k]))
                     {
                         inds.Add(i);
                         if (inds.Count == c)
                             break;
                     }
-                    else if (z.self[i] == '(')
-                        i = FindNext(z.self, i + 1, z.self.Length - 1, ')');
-                    else if (z.self[i] == '"')
-                        i = FindNext(z.self, i + 1, z.self.Length - 1, '"');
+                    else if (self[i] == '(')
+                        i = FindNext(self, i + 1, self.Length - 1, ')');
+                    else if (self[i] == '"')
+                        i = FindNext(self, i + 1, self.Length - 1, '"');
                 }
             }
             if (inds.Count == 0)
@@ -87,13 +82,13 @@ namespace MiscTextManipulators
                 };
             var a = new string[inds.Count + 1];
             // Adjacent separators yield empty pieces, e.g. "a  b" gives "a", "", "b".
-            a[0] = z.self.Remove(inds[0]);
-            a[a.Length - 1] = z.self.Substring(inds[inds.Count - 1] + z.str.Length);
+            a[0] = self.Remove(inds[0]);
+            a[a.Length - 1] = self.Substring(inds[inds.Count - 1] + str.Length);
 
             {
                 for (int i = 0; i <= inds.Count - 2; i++)
                 {
-                    a[i + 1] = z.self.Substring(inds[i] + z.str.Length, inds[i + 1] - inds[i] - z.str.Length);
+                    a[i + 1] = self.Substring(inds[i] + str.Length, inds[i + 1] - inds[i] - str.Length);
                 }
             }
             return a;
