@@ -16,12 +16,12 @@ namespace c
     public static System.Drawing.Color fill = System.Drawing.Color.FromArgb(255, 192, 192, 192);
     public void Save(BinaryWriter bw)
     {
-      Byte B = new Byte();
+      Byte B = 0;
       int i = 0;
       // Bits go least significant first, in column order; the 96 cells fill exactly 12 bytes.
       foreach (var b in PABCSystem_implementation______.PABCSystem_implementation______.ElementsByCol<bool>(mask))
       {
-        if (Convert.ToBoolean(b))
+        if (b)
           B = (Byte)(B | 1 << i);
         i += 1;
         if (i == 8)
@@ -49,7 +49,7 @@ namespace c
         {
           // A cell is set only when its first three bytes are all 192, the channel value of fill;
           // the fourth byte is ignored.
-          mask[col, row] = ((((*((Byte*)new IntPtr(ptr + 0).ToPointer()) == 192 ? 1 : 0) & (*((Byte*)new IntPtr(ptr + 1).ToPointer()) == 192 ? 1 : 0)) != 0 ? 1 : 0) & (*((Byte*)new IntPtr(ptr + 2).ToPointer()) == 192 ? 1 : 0)) != 0;
+          mask[col, row] = *(Byte*)ptr == 192 && *(Byte*)(ptr + 1) == 192 && *(Byte*)(ptr + 2) == 192;
           ptr += 4;
         }
         ptr_id += stride;
@@ -77,7 +77,7 @@ namespace c
       Int32 m = 1;
       foreach (var b in sm.mask)
       {
-        if (Convert.ToBoolean(b)) st ^= m;
+        if (b) st ^= m;
         // The shift wraps to 0 after 32 cells, so cells 32 apart share a bit and cancel under XOR.
         m <<= 1;
         if (m == 0) m = 1;
