@@ -1,143 +1,191 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text;
-using String = System.String;
-using static System.Math;
-using static PABCSystem.PABCSystem;
-using static MiscTextManipulators.MiscTextManipulators;
-using static ExprParser_Base.ExprParserBase;
+using PABCSystem_implementation______;
 
 namespace ExprParser_Recurcive_implementation______
 {
-        public abstract class ExprBase
-        {
-            internal abstract object Calc(Dictionary<string,object> vars);
-        }
-        
-        public sealed class LiteralExpr: ExprBase
-        {
-            internal object res;
-            
-            internal LiteralExpr(object o){res = o;}
-            
-            internal override object Calc(Dictionary<string,object> vars){return res;}
-        }
-        
-        public sealed class VarExpr: ExprBase
-        {
-            internal string name = "";
-            
-            internal VarExpr(string name){this.name = name;}
-            
-            internal override object Calc(Dictionary<string,object> vars)
-            {
-                // Missing names yield null, matching the RPN parser.
-                return !(vars.ContainsKey(name)) ? null : vars[name];
-            }
-        }
-        
-        public sealed class PlusExpr: ExprBase
-        {
-            /// <summary>
-            /// Sum of Positive minus the sum of Negative; with any string, only concatenation of
-            /// Positive is allowed.
-            /// </summary>
-            internal List<ExprBase> Positive;
-            internal List<ExprBase> Negative;
-            
-            internal override object Calc(Dictionary<string,object> vars)
-            {
-                object res;
-                var pos = Positive.ConvertAll(c => c.Calc(vars));
-                var neg = Negative.ConvertAll(c => c.Calc(vars));
-                if (pos.Concat(neg).Any(a => a is string))
-                    {
-                        if (neg.Any())
-                        throw new System.NotSupportedException($"Нельзя отнимать от строк!");
-                        StringBuilder sb = new StringBuilder();
-                        foreach (var p in pos)
-                        sb.Append(ObjToStr(p));
-                        res = sb.ToString();
-                }
-                    else
-                    {
-                        double rv = 0;
-                        // Null terms are skipped, which equals adding 0; non-double values throw
-                        // on the cast.
-                        foreach (var p in  from object a in pos
-                        where a != null
-                        select (double)a)
-                        rv += p;
-                        foreach (var n in  from object a in neg
-                        where a != null
-                        select (double)a)
-                        rv -= n;
-                        res = rv;
-                }
-                
-                return res;
-            }
-            public PlusExpr(){Positive = new List<ExprBase>(); Negative = new List<ExprBase>();}
-            
-            public List<ExprBase> Pos{get{return Positive;} set{Positive = value;}}
-            public List<ExprBase> Neg{get{return Negative;} set{Negative = value;}}
-        }
-        
+    public enum ExprT
+    {
+        simple_expr,
+        pow_expr,
+        mlt_expr,
+        plus_expr
+    }
+
+    /// <summary>
+    /// Builds an expression tree by splitting a range on its lowest-priority operator outside
+    /// brackets and quotes, then parsing each piece recursively.
+    /// </summary>
+    public class ExprParser_Recurcive_implementation______
+    {
+        public const ExprT simple_expr = ExprT.simple_expr;
+        public const ExprT pow_expr = ExprT.pow_expr;
+        public const ExprT mlt_expr = ExprT.mlt_expr;
+        public const ExprT plus_expr = ExprT.plus_expr;
+
         /// <summary>
-        /// Product of Positive divided by each Negative value; null counts as 0, so dividing by a
-        /// null gives infinity or NaN.
+        /// Parses a single operand in text[i1..i2], both bounds inclusive.
         /// </summary>
-        public sealed class MltExpr: ExprBase
+        public static ExprBase ParseSimpleExpr(string text, int i1, int i2)
         {
-            internal List<ExprBase> Positive;
-            internal List<ExprBase> Negative;
-            
-            internal override object Calc(Dictionary<string,object> vars)
+            // A quoted literal keeps only the characters between the quotes. Example: text
+            // "\"ab\"", i1=0, i2=3 gives Substring(1, 2) = ab.
+            if (text[i1] == '"')
+                return new LiteralExpr(text.Substring(i1 + 1, i2 - i1 - 1));
+
+            text = text.Substring(i1, i2 - i1 + 1);
+            if (text[0].IsDigit())
             {
-                var pos = Positive.ConvertAll(c => c.Calc(vars));
-                var neg = Negative.ConvertAll(c => c.Calc(vars));
-                if (pos.Concat(neg).Any(a => a is string))
-                throw new System.NotSupportedException($"Нельзя умножать/делить строки!");
-                double rv = 1;
-                
-                foreach (var p in pos.Select(ObjToNum))
-                rv *= p;
-                
-                foreach (var n in neg.Select(ObjToNum))
-                rv /= n;
-                
-                return rv;
+                try
+                {
+                    // Conversion goes through ToReal, so its decimal-separator handling applies
+                    // here.
+                    return new LiteralExpr(text.ToReal());
+                }
+                catch (FormatException)
+                {
+                    throw new InvalidOperationException(string.Format("Не удалось преобразовать {0} в число", text));
+                }
             }
-            public MltExpr(){Positive = new List<ExprBase>(); Negative = new List<ExprBase>();}
-            
-            public List<ExprBase> Pos{get{return Positive;} set{Positive = value;}}
-            public List<ExprBase> Neg{get{return Negative;} set{Negative = value;}}
+            else if (text.All(IsNameChar))
+            {
+                // The names nil, inf and nan are reserved in any letter case and never become
+                // variables.
+                if (text.ToLower() == "nil")
+                    return new LiteralExpr(null);
+                else if (text.ToLower() == "inf")
+                    return new LiteralExpr(double.PositiveInfinity);
+                else if (text.ToLower() == "nan")
+                    return new LiteralExpr(double.NaN);
+                else
+                    return new VarExpr(text);
+            }
+            else
+            {
+                throw new InvalidOperationException(string.Format("Переменная не может называться {0}, имя переменной должно содержать только буквы и \"_\"", text));
+            }
         }
-        
-        /// <summary>
-        /// Exponents multiply instead of stacking: a^b^c is a^(b*c), e.g. 2^3^2 gives 64.
-        /// </summary>
-        public sealed class PowExpr: ExprBase
+
+        public static bool IsNameChar(char ch)
         {
-            internal List<ExprBase> Positive;
-            
-            internal override object Calc(Dictionary<string,object> vars)
-            {
-                var pos = Positive.ConvertAll(c => c.Calc(vars));
-                if (pos.Any(a => a is string))
-                throw new System.NotSupportedException($"Нельзя возводить строки в степень!");
-                // Throws when Positive is empty.
-                double rv = ObjToNum(pos[0]);
-                double power = 1;
-                
-                foreach (var p in pos.Skip(1).Select(ObjToNum))
-                power *= p;
-                
-                return Math.Pow(rv, power);
-            }
-            public PowExpr(){Positive = new List<ExprBase>();}
-            
-            public List<ExprBase> Pos{get{return Positive;} set{Positive = value;}}
+            return ch == '_' || ch.IsLetter();
         }
+
+        public static ExprBase ParseComplexExpr(string text, int i1, int i2)
+        {
+            // Strips brackets only when the bracket found for text[i1] is the last character, so
+            // (a)+(b) is not unwrapped.
+            if (text[i1] == '(' && MiscTextManipulators.MiscTextManipulators.FindNext(text, i1 + 1, i2, ')') == i2)
+                return ParseComplexExpr(text, i1 + 1, i2 - 1);
+
+            ExprT kind = ExprT.simple_expr;
+            bool negative = false;
+            // A leading sign is skipped before scanning. A leading '-' also forces a sum, so the
+            // first operand lands in Negative.
+            if (text[i1] == '+')
+                i1++;
+            if (text[i1] == '-')
+            {
+                i1++;
+                negative = true;
+                kind = ExprT.plus_expr;
+            }
+
+            // Each entry is one past an operator's index, so text[p - 1] is the operator and p is
+            // the start of the operand after it.
+            var positions = new List<int>();
+            int first = i1;
+            while (i1 <= i2)
+            {
+                char ch = text[i1];
+                if (ch == '*' || ch == '+' || ch == '-' || ch == '/' || ch == '^')
+                    PABCSystem_implementation______.PABCSystem_implementation______.Add(positions, i1 + 1);
+
+                switch (ch)
+                {
+                    case '(':
+                        // Jumps past bracketed or quoted content, so operators inside it are not
+                        // recorded and do not raise kind.
+                        i1 = MiscTextManipulators.MiscTextManipulators.FindNext(text, i1 + 1, i2, ')');
+                        break;
+                    case '"':
+                        i1 = MiscTextManipulators.MiscTextManipulators.FindNext(text, i1 + 1, i2, '"');
+                        break;
+                    case '+':
+                    case '-':
+                        // ExprT is ordered by how loosely an operator binds. Kind ends up as the
+                        // loosest operator seen, and that operator becomes the split point.
+                        if (kind < ExprT.plus_expr)
+                            kind = ExprT.plus_expr;
+                        break;
+                    case '*':
+                    case '/':
+                        if (kind < ExprT.mlt_expr)
+                            kind = ExprT.mlt_expr;
+                        break;
+                    case '^':
+                        if (kind < ExprT.pow_expr)
+                            kind = ExprT.pow_expr;
+                        break;
+                }
+                i1++;
+            }
+
+            switch (kind)
+            {
+                case ExprT.plus_expr:
+                    // Keeps only the split operators of the chosen kind; tighter ones are parsed
+                    // inside the pieces.
+                    positions.RemoveAll(p => text[p - 1] != '+' && text[p - 1] != '-');
+                    break;
+                case ExprT.mlt_expr:
+                    positions.RemoveAll(p => text[p - 1] != '*' && text[p - 1] != '/');
+                    break;
+                case ExprT.pow_expr:
+                    positions.RemoveAll(p => text[p - 1] != '^');
+                    break;
+            }
+            // Adds a sentinel one past the end so the last operand ends at i2 (sentinel - 2).
+            // Example: a+b with i2=2 gives positions 2 and 4, and operands 0..0 and 2..2.
+            PABCSystem_implementation______.PABCSystem_implementation______.Add(positions, i2 + 2);
+
+            switch (kind)
+            {
+                case ExprT.simple_expr:
+                    // Uses first, so a leading '+' is left out of the operand text.
+                    return ParseSimpleExpr(text, first, i2);
+
+                case ExprT.plus_expr:
+                    {
+                        var sum = new PlusExpr();
+                        (negative ? sum.Negative : sum.Positive).Add(ParseComplexExpr(text, first, positions[0] - 2));
+                        // Each operand's sign comes from the operator just before it.
+                        foreach (var pair in positions.Pairwise())
+                            (text[pair.Item1 - 1] == '-' ? sum.Negative : sum.Positive).Add(ParseComplexExpr(text, pair.Item1, pair.Item2 - 2));
+                        return sum;
+                    }
+
+                case ExprT.mlt_expr:
+                    {
+                        var product = new MltExpr();
+                        PABCSystem_implementation______.PABCSystem_implementation______.Add(product.Positive, ParseComplexExpr(text, first, positions[0] - 2));
+                        foreach (var pair in positions.Pairwise())
+                            (text[pair.Item1 - 1] == '/' ? product.Negative : product.Positive).Add(ParseComplexExpr(text, pair.Item1, pair.Item2 - 2));
+                        return product;
+                    }
+
+                case ExprT.pow_expr:
+                    {
+                        var power = new PowExpr();
+                        // Power operands are all kept in Positive, in source order.
+                        PABCSystem_implementation______.PABCSystem_implementation______.Add(power.Positive, ParseComplexExpr(text, first, positions[0] - 2));
+                        foreach (var pair in positions.Pairwise())
+                            PABCSystem_implementation______.PABCSystem_implementation______.Add(power.Positive, ParseComplexExpr(text, pair.Item1, pair.Item2 - 2));
+                        return power;
+                    }
+            }
+            return null;
+        }
+    }
 }
