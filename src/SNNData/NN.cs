@@ -45,7 +45,7 @@ namespace SNNData
           // The quotient of the square code divided by 6 is compared with the side. The first
           // input is 1 when they differ and -1 when they match. The remainder t becomes the second
           // input; for example, code 7 gives quotient 1 and remainder 1.
-          inputs[i2 + 0] = Math.DivRem((Int32)input.Squares[j, i], 6, out Int32 t) != (white ? 1 : 0) ? 1 : -1;
+          inputs[i2 + 0] = Math.DivRem(input.Squares[j, i], 6, out Int32 t) != (white ? 1 : 0) ? 1 : -1;
           inputs[i2 + 1] = t;
         }
       }

@@ -89,7 +89,7 @@ namespace __default {
     }
     public static void Main()
     {
-      BigInteger[] A = new BigInteger[(int)new BigInteger(10)];
+      BigInteger[] A = new BigInteger[10];
       (A)[0] = new BigInteger(4);
       (A)[1] = new BigInteger(8);
       (A)[2] = new BigInteger(8);
@@ -100,14 +100,14 @@ namespace __default {
       (A)[7] = new BigInteger(9);
       (A)[8] = new BigInteger(4);
       (A)[9] = new BigInteger(7);
-      System.Console.Write((object)Dafny.Sequence<char>.FromString("A = "));
+      System.Console.Write(Dafny.Sequence<char>.FromString("A = "));
       // Prints the same array before and after sorting, e.g. 4, 8, 8, 3, … becomes 3, 4, 4, 5, ….
-      System.Console.Write((object)Dafny.Helpers.SeqFromArray<BigInteger>((A)));
-      System.Console.Write((object)Dafny.Sequence<char>.FromString("\n"));
+      System.Console.Write(Dafny.Helpers.SeqFromArray<BigInteger>((A)));
+      System.Console.Write(Dafny.Sequence<char>.FromString("\n"));
       __default.selectionSort((A));
-      System.Console.Write((object)Dafny.Sequence<char>.FromString("A = "));
-      System.Console.Write((object)Dafny.Helpers.SeqFromArray<BigInteger>((A)));
-      System.Console.Write((object)Dafny.Sequence<char>.FromString("\n"));
+      System.Console.Write(Dafny.Sequence<char>.FromString("A = "));
+      System.Console.Write(Dafny.Helpers.SeqFromArray<BigInteger>((A)));
+      System.Console.Write(Dafny.Sequence<char>.FromString("\n"));
     }
   } // end of class __default
 } // end of namespace __default
